@@ -13,12 +13,12 @@ namespace KNmContrBD.Tests
             server.Dispose();
         }
 
-        private KNmContr Login(string user = "ana")
+        private KNmContr Login()
         {
             KNmContr client = new KNmContr();
             client.Set_Appserver("localhost", server.Port);
             object dataOut; string error;
-            Assert.Equal(0, client.ProgramLogin(new object[] { user }, out dataOut, out error));
+            Assert.Equal(0, client.ProgramLogin(new object[] { "ana" }, out dataOut, out error));
             return client;
         }
 
