@@ -51,8 +51,8 @@ namespace KNmContrBD
             // Order matters: the channel must be rebuilt before logging in, because the old
             // channel is faulted or timed out and the session is bound to the channel.
             Set_Appserver(g_valueA, g_valueB);
-            //Logueo
-            if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
+            //Logueo (a channel failure also returns 0, with 0 as the data: No habia Canal)
+            if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1 || Equals(g_data_out, 0))
             {
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
             }
@@ -62,8 +62,9 @@ namespace KNmContrBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replaces the channel without closing the previous one. Calls made after this use a
-            // new session, which carries no login until ProgramLogin runs.
+            // Aborts the previous channel and replaces it. Calls made after this use a new
+            // session, which carries no login until ProgramLogin runs.
+            if (com != null) ((IClientChannel)com).Abort();
             com = new ServiceWrapper<ServiceReference.IKNmContrWCF>(valueA, valueB).Channel;
         }
 
