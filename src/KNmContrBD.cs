@@ -8,7 +8,7 @@ namespace KNmContrBD
     [ComVisible(true), Guid("00419F59-1523-4B29-B20C-21D7BE4F80F5")]
     public interface IKNmContr
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -40,8 +40,8 @@ namespace KNmContrBD
         private object g_data_out;
         private string g_Txterror;
 
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
         /// <summary>
         /// Rebuilds the channel from the last Set_Appserver values and replays the last login
         /// payload. If Set_Appserver or ProgramLogin never ran, the stored values are null.
@@ -50,7 +50,7 @@ namespace KNmContrBD
         {
             // Order matters: the channel must be rebuilt before logging in, because the old
             // channel is faulted or timed out and the session is bound to the channel.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             //Logueo (a channel failure also returns 0, with 0 as the data: No habia Canal)
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1 || Equals(g_data_out, 0))
             {
@@ -58,14 +58,14 @@ namespace KNmContrBD
             }
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // Aborts the previous channel and replaces it. Calls made after this use a new
             // session, which carries no login until ProgramLogin runs.
             if (com != null) ((IClientChannel)com).Abort();
-            com = new ServiceWrapper<ServiceReference.IKNmContrWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<ServiceReference.IKNmContrWCF>(host, port).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
