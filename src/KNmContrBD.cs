@@ -249,14 +249,14 @@ namespace KNmContrBD
             {
                 // A channel failure at login is reported through the out values with a return of
                 // 0. It is not raised as an error, so callers must read p_txtError.
-                p_data_out = (object)0; //No habia Canal
+                p_data_out = 0; //No habia Canal
                 p_txtError = c.Message;
                 return 0;
 
             }
             catch (TimeoutException f)
             {
-                p_data_out = (object)0; //No habia Canal
+                p_data_out = 0; //No habia Canal
                 p_txtError = f.Message;
                 return 0;
             }
@@ -330,9 +330,7 @@ namespace KNmContrBD
             try
             {
                 object[] m_pDataIN = (object[])pDataIN;
-                int n;
-                n = com.GenerarRMT(m_pDataIN);
-                return n;
+                return com.GenerarRMT(m_pDataIN);
             }
             catch (FaultException f) { throw new System.Runtime.InteropServices.COMException(f.Message); }
             catch (CommunicationException c) { throw new System.Runtime.InteropServices.COMException(c.GetType().FullName + "  " + this.Message); }
